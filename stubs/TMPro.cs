@@ -1,0 +1,3 @@
+// Stand-in for TextMeshPro (not TextMeshPro): the game's scripts only name its namespace.
+namespace TMPro {
+}
