@@ -148,7 +148,7 @@ public static class Host {
 		level.aLetter = a.AddComponent<SpriteRenderer>();
 		level.bLetter = b.AddComponent<SpriteRenderer>();
 		GameObject finish = Place("FinishLine", 4, 0);
-		finish.AddComponent<CircleCollider2D>().radius = 1.5f;
+		finish.AddComponent<CircleCollider2D>().radius = 2;
 		finish.AddComponent<FinishLine>();
 		GameObject track = Place("Track", 0, 0);
 		track.tag = "Track";

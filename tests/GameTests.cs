@@ -102,6 +102,9 @@ public class GameTests {
 		Assert.Contains("Playing", Run("wait 1"));
 		string status = Run("wait 2.5");
 		Assert.Matches(@"winner Player 0$", status);
+		Transform slug = LevelManager.Instance.players[0].slug.transform, bodyBig = LevelManager.Instance.gameTransform.GetChild(2);
+		Assert.Equal("BodyBig", bodyBig.name);
+		Assert.Equal(0.3f, Vector3.Distance(slug.position, bodyBig.position), 3);
 		Assert.All(new[] { "level", "e", "scar", "go" }, s => Assert.Contains($"sound {s}\n", sounds.ToString()));
 		Assert.StartsWith("Intro", Run("wait 5"));
 	}

@@ -101,7 +101,6 @@ namespace UnityEngine {
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 
 		internal void Call(string method, object value = null) {
 			GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, value == null ? null : new[] { value });
