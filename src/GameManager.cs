@@ -16,7 +16,12 @@ public class GameManager : Singleton<GameManager>{
 	//-------------------------------------
 
 	private void Awake() {
-		// Survives scene loads, so the maxPlayer chosen on the start screen reaches the level.
+		// Survives scene loads, so the maxPlayer chosen on the start screen reaches the level. The
+		// start screen's own GameManager, met again after a race, gives way to the one kept.
+		if (_instance != null && _instance != this) {
+			Destroy(gameObject);
+			return;
+		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
 	}

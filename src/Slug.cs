@@ -85,8 +85,9 @@ public class Slug : MonoBehaviour {
 		if (route.HasPoint(headIndex + 1)) {
 			target = route.GetPoint(headIndex + 1);
 		}
-		Vector3 source = route.GetPoint(headIndex);
-		// Speed is based on the next segment's length. For a 0.3 segment: 0.3/0.016 = 18.75
+		Vector3 source = route.GetPoint(target == route.GetPoint(headIndex) ? headIndex - 1 : headIndex);
+		// Speed is based on the next segment's length, or, where that is 0 as at the last point,
+		// on the one that leads to the current point. For a 0.3 segment: 0.3/0.016 = 18.75
 		// units/s, doubled on a trail, halved off the track.
 		framedSpeed = GetSpeed(target, source);
 		TranslateAndRotate(this.gameObject, route.GetPoint(headIndex), framedSpeed);

@@ -24,7 +24,7 @@ namespace UnityEngine {
 			if (asset is GameObject g) Remove(g);
 		}
 
-		static void Remove(GameObject g) {
+		internal static void Remove(GameObject g) {
 			objects.Remove(g);
 			foreach (Transform child in g.transform.children) Remove(child.gameObject);
 		}

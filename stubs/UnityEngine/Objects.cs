@@ -47,6 +47,10 @@ namespace UnityEngine {
 			return c;
 		}
 
+		public static void Destroy(Object target) {
+			Engine.Remove((GameObject)target);
+		}
+
 		public static void DontDestroyOnLoad(Object target) {
 			((GameObject)target).dontDestroy = true;
 		}
