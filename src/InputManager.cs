@@ -40,7 +40,7 @@ public class InputManager : Singleton<InputManager> {
 		RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction, Mathf.Infinity, where);
 
 		if (hit.collider != null) {
-			return (hit.transform.gameObject.transform.position);
+			return (hit.transform.position);
 		}
 		return (null);
 	}
@@ -112,16 +112,16 @@ public class InputManager : Singleton<InputManager> {
 			if (Vector3.Distance(rawPos, pos) > 0.2f) {
 				routePoints.Add(rawPos);
 			}
-			Vector3? pos2 = CheckPoint(endingLayer);
+			Vector3? endPos = CheckPoint(endingLayer);
 			// The end marker counts as touched only once per stroke.
-			if (pos2.HasValue && !hasTouchedEnd) {
+			if (endPos.HasValue && !hasTouchedEnd) {
 				LevelManager.Instance.StopTITI();
 				hasTouchedEnd = true;
 				LevelManager.Instance.bLetter.DOColor(GameManager.Instance.allColors[2], 0.2f);
 			}
 			// Sliding out of the end zone after touching it cancels the stroke, so a route must be
 			// released inside the end zone.
-			if (!pos2.HasValue && hasTouchedEnd) {
+			if (!endPos.HasValue && hasTouchedEnd) {
 				isDrawing = false;
 				LevelManager.Instance.background.DOColor(GameManager.Instance.allColors[3], colorErrorTime);
 				LevelManager.Instance.aLetter.DOColor(Color.black, 0.2f);
