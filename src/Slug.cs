@@ -24,23 +24,19 @@ public class Slug : MonoBehaviour {
 		trailSpeed = 1;
 		transform.GetChild(0).GetComponent<SpriteRenderer>().color = slugColor;
 		transform.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder =  sortOrderPass;
-		GameObject bBBig = Resources.Load("BodyBig") as GameObject;
-		bodyBig = Instantiate(bBBig, LevelManager.Instance.gameTransform);
+		bodyBig = Instantiate(Resources.Load("BodyBig") as GameObject, LevelManager.Instance.gameTransform);
 		bodyBig.GetComponent<SlugFollow>().toFollow = this.gameObject;
 		bodyBig.transform.GetChild(0).GetComponent<SpriteRenderer>().color = slugColor;
 		bodyBig.transform.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder = sortOrderPass - 2;
-		GameObject bBSmall = Resources.Load("BodySmall") as GameObject;
-		bodySmall = Instantiate(bBSmall, LevelManager.Instance.gameTransform);
+		bodySmall = Instantiate(Resources.Load("BodySmall") as GameObject, LevelManager.Instance.gameTransform);
 		bodySmall.GetComponent<SlugFollow>().toFollow = this.bodyBig;
 		bodySmall.transform.GetChild(0).GetComponent<SpriteRenderer>().color = slugColor;
 		bodySmall.transform.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder = sortOrderPass - 1;
-		GameObject t = Resources.Load("Tail") as GameObject;
-		tail = Instantiate(t, LevelManager.Instance.gameTransform);
+		tail = Instantiate(Resources.Load("Tail") as GameObject, LevelManager.Instance.gameTransform);
 		tail.GetComponent<SlugFollow>().toFollow = this.bodySmall;
 		tail.transform.GetChild(0).GetComponent<SpriteRenderer>().color = slugColor;
 		tail.transform.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder = sortOrderPass - 3;
-		Material m = Resources.Load("TrailMaterial" + id) as Material;
-		GetComponent<TrailRendererWith2DCollider>().ChangeTrailMaterial(m);
+		GetComponent<TrailRendererWith2DCollider>().ChangeTrailMaterial(Resources.Load("TrailMaterial" + id) as Material);
 		scream.clip = GameManager.Instance.allScreams[id];
 		// The slug starts hidden, facing whereToWatch, until SetSlug shows it on the route.
 		SetSlugStart(startPos.transform.position, whereToWatch.transform.position, false);
@@ -103,8 +99,8 @@ public class Slug : MonoBehaviour {
 		what.transform.rotation = Quaternion.Lerp(what.transform.rotation, Quaternion.AngleAxis(angle - 90, Vector3.forward), 0.15f);
 	}
 
-	public float GetSpeed(Vector3 to, Vector3 where) {
-		framedSpeed = Vector3.Distance(to, where) / 0.016f;
+	public float GetSpeed(Vector3 to, Vector3 from) {
+		framedSpeed = Vector3.Distance(to, from) / 0.016f;
 		framedSpeed = framedSpeed * trailSpeed * trackSpeed;
 		return (framedSpeed);
 	}
