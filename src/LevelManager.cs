@@ -28,7 +28,6 @@ public class LevelManager : Singleton<LevelManager> {
 	public Transform whereToWatch;
 	public SpriteRenderer background, aLetter, bLetter;
 	public float psychoTime;
-	private int psychoIndex;
 
 	[Header("Audio")]
 	public AudioSource drawAudio;
@@ -166,8 +165,8 @@ public class LevelManager : Singleton<LevelManager> {
 	public void CreatePlayers (int num) {
 		players = new List<Player>();
 		for (int i = 0; i < num; i++) {
-			GameObject po = Resources.Load("Player") as GameObject;						// Creation of player triangle
-			Player p = Instantiate(po, LevelManager.Instance.playerTransform).GetComponent<Player>();
+			// Creation of player triangle
+			Player p = Instantiate(Resources.Load("Player") as GameObject, LevelManager.Instance.playerTransform).GetComponent<Player>();
 			p.name = "Player " + i;
 			p.playerColor = GameManager.Instance.allColors[i];
 			p.CreatePlayer(i, LevelManager.Instance.gameTransform);
